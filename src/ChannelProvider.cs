@@ -149,7 +149,7 @@ namespace Privifen.Vanguard.VFC3000Updater
 		{
 			var channelFactory = new ChannelFactory<T>(endpointName);
 
-			ClientHelper.UserManagement.InitializeFactory(channelFactory);
+			ClientHelper::UserManagement.InitializeFactory(channelFactory);
 			var channel = channelFactory.CreateChannel();
 			((ICommunicationObject) channel).Open();
 			
