@@ -19,11 +19,13 @@ namespace Privifen.Nucleus.ClientHelper
 		}
 
 		/// <summary>
-		/// Puts the current user's name on the factory's client credentials.
+		/// Puts the current user's name on the factory's client credentials, and lets its calls run
+		/// on a UI thread under Mono.
 		/// </summary>
 		public static void InitializeFactory(ChannelFactory factory)
 		{
 			factory.Credentials.UserName.UserName = _currentUser.Name;
+			factory.Endpoint.Behaviors.Add(new SynchronizationContextBehavior());
 		}
 	}
 
