@@ -105,6 +105,7 @@ namespace Privifen.Vanguard.VFC3000Updater
             this.displaysListView.UseCompatibleStateImageBehavior = false;
             this.displaysListView.View = System.Windows.Forms.View.Details;
             this.displaysListView.SelectedIndexChanged += new System.EventHandler(this.displaysListView_SelectedIndexChanged);
+            this.displaysListView.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.displaysListView_ColumnClick);
             // 
             // numberColumnHeader
             // 

@@ -39,6 +39,10 @@ namespace Privifen.Vanguard.VFC3000Updater
         /// handlers also update rows that are currently filtered out.
         /// </summary>
         private List<ListViewItem> _allListViewItems = new List<ListViewItem>();
+        /// <summary>
+        /// Sorts the list by a clicked column; the types follow the designer's column order.
+        /// </summary>
+        private readonly ListViewItemSorter _listViewItemSorter = new ListViewItemSorter(typeof(int), typeof(string), typeof(string), typeof(DateTime), typeof(string), typeof(string), typeof(string));
 
         public MainForm()
         {
@@ -233,6 +237,13 @@ namespace Privifen.Vanguard.VFC3000Updater
         private void displaysListView_SelectedIndexChanged(object sender, EventArgs e)
         {
             this.EnableDisableControls();
+        }
+
+        private void displaysListView_ColumnClick(object sender, ColumnClickEventArgs e)
+        {
+            this._listViewItemSorter.ColumnToSortBy = e.Column;
+            this.displaysListView.ListViewItemSorter = this._listViewItemSorter;
+            this.displaysListView.Sort();
         }
 
         private void contextMenuStrip_Opening(object sender, System.ComponentModel.CancelEventArgs e)

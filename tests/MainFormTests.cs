@@ -130,6 +130,28 @@ namespace Privifen.Vanguard.VFC3000Updater.Tests
 			}
 		}
 
+		[Fact]
+		public void ColumnClickSortsByNumberAndFilterKeepsTheOrder()
+		{
+			Ui.WithForm(form =>
+			{
+				var list = Ui.List(form);
+				Func<int[]> numbers = () => list.Items.Cast<ListViewItem>().Select(x => int.Parse(x.SubItems[0].Text)).ToArray();
+				var onColumnClick = typeof(ListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+
+				// The sorter starts on "#", so its first click there counts as a second one.
+				onColumnClick.Invoke(list, new object[] { new ColumnClickEventArgs(0) });
+				Assert.Equal(numbers().OrderByDescending(x => x), numbers());
+
+				onColumnClick.Invoke(list, new object[] { new ColumnClickEventArgs(0) });
+				Assert.Equal(numbers().OrderBy(x => x), numbers());
+
+				ClickFilter(form);
+				Assert.Equal(this._server.Service.GetAllSigns().Count, numbers().Length);
+				Assert.Equal(numbers().OrderBy(x => x), numbers());
+			});
+		}
+
 		private static void ClickFilter(MainForm form)
 		{
 			var link = (LinkLabel)form.Controls["filterLinkLabel"];
