@@ -67,12 +67,9 @@ namespace VanguardServer
 
 			lock (this._lock)
 			{
+				// Checked before Parse, which registers the line's profile.
+				this.Sign(int.Parse(line.Split('|')[0]));
 				var controller = this.Parse(line);
-				if (!this._controllers.ContainsKey(controller.Sign.Id))
-				{
-					throw new InvalidOperationException("Unknown sign id " + controller.Sign.Id);
-				}
-
 				this._controllers[controller.Sign.Id] = controller;
 				this._signSummaries.Add(new SignSummaryNtcip
 				{
