@@ -143,7 +143,8 @@ namespace Privifen.Vanguard.VFC3000Updater
 		/// <summary>
 		/// The endpoint name must match a client endpoint in the application configuration. The
 		/// factory gets the user-management setup before CreateChannel, so channels carry it, and
-		/// the channel is opened before it is returned.
+		/// the channel is opened before it is returned. Each channel has a factory of its own, which
+		/// is aborted once that channel faults or closes.
 		/// </summary>
 		private T InitializeChannel<T>(string endpointName)
 		{
@@ -151,6 +152,8 @@ namespace Privifen.Vanguard.VFC3000Updater
 
 			ClientHelper::UserManagement.InitializeFactory(channelFactory);
 			var channel = channelFactory.CreateChannel();
+			((ICommunicationObject) channel).Faulted += (sender, e) => channelFactory.Abort();
+			((ICommunicationObject) channel).Closed += (sender, e) => channelFactory.Abort();
 			((ICommunicationObject) channel).Open();
 			
 			return channel;

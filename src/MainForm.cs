@@ -252,6 +252,7 @@ namespace Privifen.Vanguard.VFC3000Updater
             if (display == null)
             {
                 MessageBox.Show("Please select a display first.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                e.Cancel = true;
                 return;
             }
 
@@ -376,7 +377,7 @@ namespace Privifen.Vanguard.VFC3000Updater
             // busy in the meantime.
             ThreadPool.QueueUserWorkItem((WaitCallback)(x =>
             {
-                this._versionRefresher.Update(sign.Id);
+                this._versionRefresher.Update(sign.Id, cancellationSource.Token);
                 CancellationTokenSource removeCancellationSource;
                 this._activeThreads.TryRemove(sign.Id, out removeCancellationSource);
             }));
@@ -418,7 +419,10 @@ namespace Privifen.Vanguard.VFC3000Updater
             var restartBeforeUpload = this.resetBeforeUploadCheckBox.Checked;
 
             var ofd = new OpenFileDialog { Multiselect = false, Filter = "All Files|*.*" };
-            if (ofd.ShowDialog() == DialogResult.OK)
+            var dialogResult = ofd.ShowDialog();
+            // Only the chosen file name is read after this, and a disposed dialog still holds it.
+            ofd.Dispose();
+            if (dialogResult == DialogResult.OK)
             {
                 // The entry is added only after a file is chosen, so cancelling the dialog leaves
                 // the sign free.

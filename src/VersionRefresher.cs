@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using Privifen.Nucleus.ServiceContract.Operations;
 using Privifen.Vanguard.ServiceContract;
 using Privifen.Vanguard.VFC3000Updater.Message;
@@ -31,15 +32,17 @@ namespace Privifen.Vanguard.VFC3000Updater
 
 		/// <summary>
 		/// Errors are never thrown to the caller; each failure is reported as a red status line for
-		/// that sign and written to the trace.
+		/// that sign and written to the trace. A cancel made before the request is sent is reported
+		/// the same way.
 		/// </summary>
-		public void Update(int signId)
+		public void Update(int signId, CancellationToken cancellation)
 		{
 			try
 			{
 				UpdateActivityStatus(signId, "Getting version info...", Color.Black);
 
 				INtcipSignStatusService signStatus = _channels.SignStatusChannel;
+				cancellation.ThrowIfCancellationRequested();
 				// The return value is not used here; a call that returns without throwing counts
 				// as a successful refresh.
 				signStatus.GetVersion(signId, PriorityLevel.DetailedStatusStreaming);

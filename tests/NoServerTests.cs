@@ -35,7 +35,7 @@ namespace Privifen.Vanguard.VFC3000Updater.Tests
 		[Fact]
 		public void RefreshReportsFailure()
 		{
-			new VersionRefresher(Messenger.Default, new ChannelProvider()).Update(8);
+			new VersionRefresher(Messenger.Default, new ChannelProvider()).Update(8, CancellationToken.None);
 
 			var last = this._messages.Last(m => m.DisplayId == 8);
 			Assert.StartsWith("Refresh version info failed - ", last.CurrentActivity);
