@@ -75,8 +75,10 @@ namespace Privifen.Vanguard.ClientHelper
 			int signSummariesSeen = 0;
 			while (true)
 			{
-				// Under Mono, aborting a channel disposes its factory, so each poll gets both anew.
-				var channel = new ChannelFactory<INtcipEventService>("NtcipEventService").CreateChannel();
+				// Under Mono, aborting a channel disposes its factory, so each poll gets both anew; it
+				// aborts the factory, which aborts the channel too.
+				var factory = new ChannelFactory<INtcipEventService>("NtcipEventService");
+				var channel = factory.CreateChannel();
 				try
 				{
 					foreach (var result in channel.GetVersionResults(versionResultsSeen))
@@ -97,7 +99,7 @@ namespace Privifen.Vanguard.ClientHelper
 				}
 				finally
 				{
-					((ICommunicationObject)channel).Abort();
+					factory.Abort();
 				}
 
 				Thread.Sleep(1000);

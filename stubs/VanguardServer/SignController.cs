@@ -10,7 +10,6 @@ namespace VanguardServer
 	internal class SignController
 	{
 		private readonly Dictionary<string, int> _integers = new Dictionary<string, int>();
-		private readonly Dictionary<string, byte[]> _files = new Dictionary<string, byte[]>();
 		private DateTime _restartEnds;
 		private string _receivedVersion;
 
@@ -53,7 +52,6 @@ namespace VanguardServer
 
 		public void Receive(string destinationFilePath, byte[] file)
 		{
-			this._files[destinationFilePath] = file;
 			if (string.Equals(Path.GetExtension(destinationFilePath), ".exe", StringComparison.OrdinalIgnoreCase))
 			{
 				this._receivedVersion = Path.GetFileNameWithoutExtension(destinationFilePath);
