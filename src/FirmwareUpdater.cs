@@ -229,11 +229,11 @@ namespace Privifen.Vanguard.VFC3000Updater
                     // Below one minute this shows seconds only, e.g. 40s; after that whole minutes
                     // plus remaining seconds, e.g. 95 s shows as 1m35s.
                     string time = elapsed.TotalMinutes < 1
-                                      ? String.Format("{0}s", stopwatch.Elapsed.Seconds)
+                                      ? String.Format("{0}s", elapsed.Seconds)
                                       : String.Format(
                                           "{0}m{1}s",
-                                          (int)stopwatch.Elapsed.TotalMinutes,
-                                          stopwatch.Elapsed.Seconds);
+                                          (int)elapsed.TotalMinutes,
+                                          elapsed.Seconds);
                     UpdateActivityStatus(signId, String.Format(messageFormat, time), Color.Black);
 
                     INtcipDirectAccessService direct = _channels.DirectAccessChannel;

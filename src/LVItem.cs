@@ -9,7 +9,7 @@ namespace Privifen.Vanguard.VFC3000Updater
     {
         public override string ToString()
         {
-            return this.Text.ToString();
+            return this.Text;
         }
     }
 }

@@ -295,11 +295,10 @@ namespace Privifen.Vanguard.VFC3000Updater
         {
             // Blanks are the fallback for no result, an empty result, or a service error.
             firmwareModel = firmwareVersion = lastUpdate = string.Empty;
-            VersionResultNtcip result;
             var cachedService = this._channelProvider.SignCachedStatusChannel;
             try
             {
-                result = cachedService.GetVersion(signId);
+                var result = cachedService.GetVersion(signId);
                 // Only the first result is shown.
                 if (result != null && result.Results.Count > 0)
                 {
@@ -375,12 +374,12 @@ namespace Privifen.Vanguard.VFC3000Updater
 
             // The service call runs off the UI thread. The dictionary entry is what marks the sign
             // busy in the meantime.
-            ThreadPool.QueueUserWorkItem((WaitCallback)(x =>
+            ThreadPool.QueueUserWorkItem(x =>
             {
                 this._versionRefresher.Update(sign.Id, cancellationSource.Token);
                 CancellationTokenSource removeCancellationSource;
                 this._activeThreads.TryRemove(sign.Id, out removeCancellationSource);
-            }));
+            });
         }
 
         /// <summary>
@@ -432,13 +431,13 @@ namespace Privifen.Vanguard.VFC3000Updater
                     return;
                 }
 
-                ThreadPool.QueueUserWorkItem((WaitCallback)(x =>
+                ThreadPool.QueueUserWorkItem(x =>
                 {
                     // The token lets a right-click cancel reach the updater.
                     this._firmwareUpdater.Update(sign.Id, ofd.FileName, restartBeforeUpload, cancellationSource.Token);
                     CancellationTokenSource removeCancellationSource;
                     this._activeThreads.TryRemove(sign.Id, out removeCancellationSource);
-                }));
+                });
             }
         }
 

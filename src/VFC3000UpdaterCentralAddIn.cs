@@ -71,9 +71,7 @@ namespace Privifen.Vanguard.VFC3000Updater
         {
             Assembly execAssembly = Assembly.GetExecutingAssembly();
 
-            FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(execAssembly.Location);
-
-            return fvi;
+            return FileVersionInfo.GetVersionInfo(execAssembly.Location);
         }
 
 		/// <summary>
