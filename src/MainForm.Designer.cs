@@ -68,7 +68,7 @@ namespace Privifen.Vanguard.VFC3000Updater
             // selectLabel
             // 
             selectLabel.Location = new System.Drawing.Point(9, 9);
-            selectLabel.Name = "label1";
+            selectLabel.Name = "selectLabel";
             selectLabel.Size = new System.Drawing.Size(307, 31);
             selectLabel.TabIndex = 8;
             selectLabel.Text = "Retrieve firmware version info for selected controller." + System.Environment.NewLine + "Applicable for all NTCIP controllers.";
@@ -76,7 +76,7 @@ namespace Privifen.Vanguard.VFC3000Updater
             // importLabel
             // 
             importLabel.Location = new System.Drawing.Point(426, 8);
-            importLabel.Name = "label2";
+            importLabel.Name = "importLabel";
             importLabel.Size = new System.Drawing.Size(396, 31);
             importLabel.TabIndex = 8;
             importLabel.Text = "Browse for file and upload to selected controller." + System.Environment.NewLine + "Applicable for Privifen VFC-3000 or DDMS controllers (VF, VL, VM, VS).";
@@ -177,7 +177,7 @@ namespace Privifen.Vanguard.VFC3000Updater
             this.uploadButton.TabIndex = 10;
             this.uploadButton.Text = "Upload File...";
             this.uploadButton.UseVisualStyleBackColor = true;
-            this.uploadButton.Click += new System.EventHandler(this.firmwareUpdateBtn_Click);
+            this.uploadButton.Click += new System.EventHandler(this.uploadButton_Click);
             // 
             // resetBeforeUploadCheckBox
             // 

@@ -118,17 +118,17 @@ namespace Privifen.Vanguard.VFC3000Updater
         /// <summary>
         /// Ntcip events the version result updated.
         /// </summary>
-        private void NtcipEvents_VersionResultUpdated(VersionResultNtcip obj)
+        private void NtcipEvents_VersionResultUpdated(VersionResultNtcip versionResult)
         {
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
-                var currentLvItem = this.GetItemForSign(obj.DeviceId);
+                var currentLvItem = this.GetItemForSign(versionResult.DeviceId);
 
                 if (currentLvItem != null)
                 {
                     // Rereads the cached version from the service rather than using the values
                     // carried in the event.
-                    this.UpdateListViewItemFirmwareVersion(currentLvItem, obj.DeviceId);
+                    this.UpdateListViewItemFirmwareVersion(currentLvItem, versionResult.DeviceId);
                 }
             });
         }
@@ -383,9 +383,9 @@ namespace Privifen.Vanguard.VFC3000Updater
         }
 
         /// <summary>
-        /// Handles the Click event of the firmwareUpdateBtn control.
+        /// Handles the Click event of the uploadButton control.
         /// </summary>
-        private void firmwareUpdateBtn_Click(object sender, EventArgs e)
+        private void uploadButton_Click(object sender, EventArgs e)
         {
             // The role check comes before any selection checks.
             if (!UserManagement.CurrentUser.IsUserInRole(UserRoles.Administrators))
@@ -464,17 +464,17 @@ namespace Privifen.Vanguard.VFC3000Updater
                 this.filterLinkLabel.Text = this.filterLinkLabel.Text == showAllLabel ? showOnlyProfileLabel : showAllLabel;
             }
             
-            bool showAll = this.filterLinkLabel.Text == showAllLabel;
-            var lvItemsCount = showAll
+            bool onlyProfileShown = this.filterLinkLabel.Text == showAllLabel;
+            var visibleItems = onlyProfileShown
                 ? this._allListViewItems.Where(x => x.SubItems[this.profileColumnHeader.Index].Text.Contains("VFC 3000"))
                 : this._allListViewItems;
             
             this.displaysListView.BeginUpdate();
             this.displaysListView.Items.Clear();
             // Reuses the master ListViewItem objects rather than copies.
-            this.displaysListView.Items.AddRange(lvItemsCount.ToArray());
+            this.displaysListView.Items.AddRange(visibleItems.ToArray());
             
-            this.AutoSizeColumns(hideProfileColumn: showAll);
+            this.AutoSizeColumns(hideProfileColumn: onlyProfileShown);
             
             this.displaysListView.EndUpdate();
             // Clearing the items can drop the selection, so button state is recomputed.
