@@ -11,7 +11,7 @@ namespace Privifen.Vanguard.VFC3000Updater
 	/// <remarks>AlternativeAlphabetAddress is treated as a string because we do not want a blank to convert to an integer 0.</remarks>
 	public class ListViewItemSorter : IComparer
 	{
-		private readonly Type[] typeArray;
+		private readonly Type[] columnTypes;
 		private int columnToSortBy;
 
 		public int ColumnToSortBy
@@ -26,7 +26,7 @@ namespace Privifen.Vanguard.VFC3000Updater
 				// ascending.
 				if (value == columnToSortBy)
 				{
-					SetSortOrder();
+					ReverseSortOrder();
 				}
 				else
 				{
@@ -40,7 +40,7 @@ namespace Privifen.Vanguard.VFC3000Updater
 
 		public ListViewItemSorter(params Type[] columnTypes)
 		{
-			typeArray = columnTypes;
+			this.columnTypes = columnTypes;
 			ListViewSortOrder = SortOrder.Ascending;
 		}
 
@@ -72,7 +72,7 @@ namespace Privifen.Vanguard.VFC3000Updater
 				return direction * String.Compare(itemOne.SubItems[columnToSortBy].Text, itemTwo.SubItems[columnToSortBy].Text);
 			}
 
-			if (typeArray[columnToSortBy] == typeof(int))
+			if (columnTypes[columnToSortBy] == typeof(int))
 			{
 				// The difference of the two values is used as the result; only its sign matters to
 				// the sorter.
@@ -80,7 +80,7 @@ namespace Privifen.Vanguard.VFC3000Updater
 									Convert.ToInt32(itemTwo.SubItems[columnToSortBy].Text));
 			}
 
-			if (typeArray[columnToSortBy] == typeof(double))
+			if (columnTypes[columnToSortBy] == typeof(double))
 			{
 				// Values are scaled by 100 and truncated, so differences under 0.01 count as
 				// equal, e.g. 1.234 and 1.239 give 123.4 - 123.9 = -0.5, which becomes 0.
@@ -88,24 +88,24 @@ namespace Privifen.Vanguard.VFC3000Updater
 								(Convert.ToDouble(itemTwo.SubItems[columnToSortBy].Text) * 100)));
 			}
 
-			if (typeArray[columnToSortBy] == typeof(decimal))
+			if (columnTypes[columnToSortBy] == typeof(decimal))
 			{
 				return direction * ((int)((Convert.ToDecimal(itemOne.SubItems[columnToSortBy].Text) * 100) -
 								(Convert.ToDecimal(itemTwo.SubItems[columnToSortBy].Text) * 100)));
 			}
 
-			if (typeArray[columnToSortBy] == typeof(DateTime))
+			if (columnTypes[columnToSortBy] == typeof(DateTime))
 			{
 				return direction * (DateTime.Compare(GetDateTimeFromString(itemOne.SubItems[columnToSortBy].Text),
 									GetDateTimeFromString(itemTwo.SubItems[columnToSortBy].Text)));
 			}
 
-			if (typeArray[columnToSortBy] == typeof(ErrorNtcip))
+			if (columnTypes[columnToSortBy] == typeof(ErrorNtcip))
 			{
 				return direction * (GetItemStatusErrorValue(itemOne) - GetItemStatusErrorValue(itemTwo));
 			}
 
-			if (typeArray[columnToSortBy] == typeof(Boolean))
+			if (columnTypes[columnToSortBy] == typeof(Boolean))
 			{
 				return direction * (GetBoolValue(itemOne) - GetBoolValue(itemTwo));
 			}
@@ -150,9 +150,9 @@ namespace Privifen.Vanguard.VFC3000Updater
 			}
 			else
 			{
-				bool text;
-				Boolean.TryParse(item.SubItems[columnToSortBy].Text, out text);
-				value = text ? 1 : -1;
+				bool textValue;
+				Boolean.TryParse(item.SubItems[columnToSortBy].Text, out textValue);
+				value = textValue ? 1 : -1;
 			}
 			return value;
 		}
@@ -166,7 +166,7 @@ namespace Privifen.Vanguard.VFC3000Updater
 			return dt;
 		}
 
-		private void SetSortOrder()
+		private void ReverseSortOrder()
 		{
 			if (ListViewSortOrder == SortOrder.Ascending)
 			{
